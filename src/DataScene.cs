@@ -1,0 +1,139 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DataScene : EBehaviour
+{
+	//SINGLETON
+	private DataUtil dataUtil;
+
+	public Text timeTxt; //历史时长
+	public Text gameTxt; //初中高局数
+	public Text winTxt; //初中高胜局
+	public Text winPertTxt; //初中高百分比
+	public Text cmpPertTxt; //初中高百分比
+
+	public Text rangeTxt;
+	public Text meanTxt;
+	public Text midTxt;
+
+	private void Start()
+	{
+		prevScene = "MenuScene";
+
+		dataUtil = DataUtil.GetInstance();
+		SetTimeTxt();
+		SetRankTxt();
+		
+		int[] gameCount = dataUtil.GetGameCount();
+		int[] winCount = dataUtil.GetWinCount();
+		SetCountTxt(gameTxt, gameCount);
+		SetCountTxt(winTxt, winCount);
+
+		int[] cmpCount = dataUtil.GetCmpCount();
+		// Cells played per level are games times width times height, e.g. 10 games on a 9 by 9
+		// level give 810.
+		int[] gridCount = new int[3]; //初中高格子数量
+		int[,] levelSetting = SettingUtil.GetInstance().GetLevelSetting();
+		for (int i = 0; i < 3; i++)
+		{
+			gridCount[i] = gameCount[i] * levelSetting[i, 0] * levelSetting[i, 1];
+		}
+		SetPertTxt(winPertTxt, winCount, gameCount);
+		SetPertTxt(cmpPertTxt, cmpCount, gridCount);
+    }
+
+    private void SetTimeTxt()
+    {
+        // Builds seconds, then minutes, then hours, two digits each; a higher unit appears only
+        // when nonzero. E.g. 3725 gives 01时02分05秒.
+        int time = dataUtil.GetGameTime();
+        string value = (time % 60).ToString("00") + "秒";
+        time /= 60;
+        if (time != 0)
+        {
+            value = (time % 60).ToString("00") + "分" + value;
+            time /= 60;
+            if (time != 0)
+            {
+                value = (time % 60).ToString("00") + "时" + value;
+            }
+        }
+        // Appends to the label's preset text, so this must run once per scene load.
+        timeTxt.text += value;
+    }
+
+    private void SetCountTxt(Text text, int[] count)
+    {
+        string temp = "{0:D3} - {1:D3} - {2:D3}";
+        text.text += string.Format(temp, count[0], count[1], count[2]);
+    }
+
+	private void SetPertTxt(Text text, int[] count, int[] sum)
+	{
+		float[] percent = new float[3];
+		for (int i = 0; i < 3; i++)
+		{
+			// A level with no games gives 0/0, which is NaN in float division rather than an
+			// exception.
+			percent[i] = (float)count[i] / sum[i];
+		}
+		string temp = "{0:00.0%} - {1:00.0%} - {2:00.0%}";
+		text.text += string.Format(temp, percent[0], percent[1], percent[2]);
+	}
+
+	private void SetRankTxt()
+    {
+        string[,,] records = RecordUtil.GetInstance().GetRecords();
+        float[,] time = new float[3, 99];
+
+		int[] num = new int[3]; //纪录数量
+		float[] sum = new float[3];
+		for (int line = 0; line < 3; line++)
+        {
+            for (int row = 0; row < 99; row++)
+            {
+                // The date "00/00/0000" marks the first empty slot; at most 99 records per level
+                // are read.
+                if (records[line, row, 1] == "00/00/0000")
+                {
+                    num[line] = row;
+                    break;
+                }                
+                time[line, row] = float.Parse(records[line, row, 0]);
+				sum[line] += time[line, row];
+			}
+		}
+
+		// Levels without records keep NaN.
+		float[] range = new float[3] { float.NaN, float.NaN, float.NaN }; //极差
+		float[] mean = new float[3] { float.NaN, float.NaN, float.NaN }; //平均数
+		float[] mid = new float[3] { float.NaN, float.NaN, float.NaN }; //中位数
+
+		for (int line = 0; line < 3; line++)
+		{
+			int n = num[line];
+			if (n == 0)
+			{
+				continue;
+			}
+			// Takes the first and last entries as the extremes, so records must be stored in
+			// ascending time order.
+			range[line] = time[line, n - 1] - time[line, 0];
+			mean[line] = sum[line] / n;
+			// E.g. n = 5 takes entry 2; n = 4 averages entries 1 and 2.
+			if (n % 2 == 1)
+			{
+				mid[line] = time[line, n / 2];
+			}
+			else
+			{
+				mid[line] = (time[line, n / 2 - 1] + time[line, n / 2]) / 2;
+			}
+		}
+        
+        string temp = "{0:000.0} - {1:000.0} - {2:000.0}";
+        rangeTxt.text += string.Format(temp, range[0], range[1], range[2]);
+        meanTxt.text += string.Format(temp, mean[0], mean[1], mean[2]);
+        midTxt.text += string.Format(temp, mid[0], mid[1], mid[2]);
+    }
+}
