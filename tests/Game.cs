@@ -1,0 +1,68 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+// Runs the built start as a child process on a data folder, as a person would use it.
+public class Game
+{
+	public readonly string data = Path.Combine(Path.GetTempPath(), "minesweeper-" + Guid.NewGuid());
+
+	public Game()
+	{
+		Directory.CreateDirectory(data);
+	}
+
+	public string Play(params string[] commands)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+		info.ArgumentList.Add(data);
+		using Process process = Process.Start(info);
+		process.StandardInput.Write(string.Join("\n", commands) + "\n");
+		process.StandardInput.Close();
+		string output = process.StandardOutput.ReadToEnd();
+		process.WaitForExit();
+		return output;
+	}
+
+	// What a command printed, up to the next command.
+	public static string After(string output, string command)
+	{
+		int start = output.IndexOf("> " + command + "\n") + command.Length + 3;
+		int next = output.IndexOf("\n> ", start - 1);
+		return next < 0 ? output.Substring(start) : output.Substring(start, next + 1 - start);
+	}
+
+	public string Read(string file)
+	{
+		return File.ReadAllText(Path.Combine(data, file));
+	}
+
+	public void Write(string file, string text)
+	{
+		File.WriteAllText(Path.Combine(data, file), text);
+	}
+
+	// Saves a running game in the game's own files: '*' mine, 'F' marked mine, 'f' marked safe cell,
+	// 'o' opened cell, '.' covered safe cell.
+	public void Save(int timePassed, params string[] rows)
+	{
+		int mines = 0, marks = 0;
+		for (int row = 0; row < rows.Length; row++)
+		{
+			for (int col = 0; col < rows[row].Length; col++)
+			{
+				char c = rows[row][col];
+				bool mine = c == '*' || c == 'F';
+				int around = Enumerable.Range(row - 1, 3).Sum(r => Enumerable.Range(col - 1, 3).Count(k =>
+					r >= 0 && r < rows.Length && k >= 0 && k < rows[r].Length && (rows[r][k] == '*' || rows[r][k] == 'F')));
+				mines += mine ? 1 : 0;
+				marks += c == 'F' || c == 'f' ? 1 : 0;
+				Write($"GridR{row}C{col}.dat", $"{{\"row\":{row},\"col\":{col},\"hasMine\":{(mine ? "true" : "false")},"
+					+ $"\"minesAround\":{(mine ? 0 : around)},\"isMarked\":{(c == 'F' || c == 'f' ? "true" : "false")},\"isFlipped\":{(c == 'o' ? "true" : "false")}}}");
+			}
+		}
+		Write("state.dat", $"{{\"countBegan\":true,\"minesLeft\":{mines - marks},\"timePassed\":{timePassed}}}");
+	}
+}
