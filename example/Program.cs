@@ -147,7 +147,7 @@ public static class Program
 			}
 			else
 			{
-				slider.value = value;
+				Engine.Log(() => slider.value = value);
 			}
 		}
 		else

@@ -34,6 +34,25 @@ public class Game
 		return next < 0 ? output.Substring(start) : output.Substring(start, next + 1 - start);
 	}
 
+	// The board of the last show, a string a row.
+	public static string[] Board(string output)
+	{
+		return output.Substring(output.LastIndexOf("screen:")).Split('\n')
+			.Where(line => line.StartsWith("board: ")).Select(line => line.Substring(7)).ToArray();
+	}
+
+	// The text of a line "name: text" in the last show.
+	public static string Shown(string output, string name)
+	{
+		string line = output.Substring(output.LastIndexOf("screen:")).Split('\n').First(l => l.StartsWith(name + ": "));
+		return line.Substring(name.Length + 2);
+	}
+
+	public bool Has(string file)
+	{
+		return File.Exists(Path.Combine(data, file));
+	}
+
 	public string Read(string file)
 	{
 		return File.ReadAllText(Path.Combine(data, file));
