@@ -91,8 +91,8 @@ public class RecordUtil {
 
 	//添加记录（添加处理逻辑，注意先判断是否合法）
 	public int Add(string seconds, string date, int level) {
-		//时间不合理或者时间没有超过第99名
-		if (seconds.Length > DEFAULT_TIME.Length
+		//时间不合理或者时间没有超过第99名; custom boards (level 3) have no ranking
+		if (level >= LEVEL_COUNT || seconds.Length > DEFAULT_TIME.Length
 			|| seconds.CompareTo(records[level, RANK_COUNT - 1, 0]) >= 0) {
 			return -1;
 		}
