@@ -24,7 +24,9 @@ public class PlayTests
 	{
 		Game game = new Game();
 		game.Write("prefs.txt", "level=3\nwidth=12\nheight=10\nmines=74\n");
-		string output = game.Play(Commands(newGame, "click GridR5C5", "wait 1", "show"));
+		string output = game.Play(Commands(newGame, "click GridR0C0", "click freshBtn", "click GridR9C11", "click freshBtn", "click GridR0C11",
+			"click freshBtn", "click GridR5C5", "wait 1", "show"));
+		Assert.DoesNotContain("FailLevel", output);
 		Assert.Contains("umeng: StartLevel 3\nactivity: showBanner\n", Game.After(output, "click GridR5C5"));
 		Assert.Equal(Enumerable.Repeat(12, 10), Game.Board(output).Select(row => row.Length));
 		Assert.StartsWith("001.0", Game.Shown(output, "timeTxt"));
