@@ -106,20 +106,17 @@ public static class Program
 	{
 		string command = words.Length > 0 ? words[0] : "";
 		GameObject target = words.Length > 1 ? Find(words[1]) : null;
-		if (command == "back" || command == "show" || command == "pause" || command == "resume")
+		if (command == "back")
 		{
-			if (command == "back")
-			{
-				Engine.Back();
-			}
-			else if (command == "show")
-			{
-				Show();
-			}
-			else
-			{
-				Engine.Pause(command == "pause");
-			}
+			Engine.Back();
+		}
+		else if (command == "show")
+		{
+			Show();
+		}
+		else if (command == "pause" || command == "resume")
+		{
+			Engine.Pause(command == "pause");
 		}
 		else if (command == "wait" && words.Length == 2 && float.TryParse(words[1], out float seconds))
 		{

@@ -7,13 +7,6 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
-		private readonly string className;
-
-		public AndroidJavaObject(string className)
-		{
-			this.className = className;
-		}
-
 		public void Call(string methodName, params object[] args)
 		{
 			Console.WriteLine(string.Join(" ", new[] { "activity:", methodName }.Concat(args.Select(arg => arg.ToString()))));
@@ -21,13 +14,13 @@ namespace UnityEngine
 
 		public T GetStatic<T>(string fieldName) where T : AndroidJavaObject
 		{
-			return (T)new AndroidJavaObject(className + "." + fieldName);
+			return (T)new AndroidJavaObject();
 		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className)
+		public AndroidJavaClass(string className)
 		{
 		}
 	}
