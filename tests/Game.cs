@@ -63,6 +63,12 @@ public class Game
 		File.WriteAllText(Path.Combine(data, file), text);
 	}
 
+	// The mines among a cell's eight neighbours; mine(r, c) answers false outside the board.
+	public static int MinesAround(int row, int col, Func<int, int, bool> mine)
+	{
+		return Enumerable.Range(row - 1, 3).Sum(r => Enumerable.Range(col - 1, 3).Count(c => mine(r, c)));
+	}
+
 	// Saves a running game in the game's own files: '*' mine, 'F' marked mine, 'f' marked safe cell,
 	// 'o' opened cell, '.' covered safe cell.
 	public void Save(int timePassed, params string[] rows)
@@ -74,8 +80,8 @@ public class Game
 			{
 				char c = rows[row][col];
 				bool mine = c == '*' || c == 'F';
-				int around = Enumerable.Range(row - 1, 3).Sum(r => Enumerable.Range(col - 1, 3).Count(k =>
-					r >= 0 && r < rows.Length && k >= 0 && k < rows[r].Length && (rows[r][k] == '*' || rows[r][k] == 'F')));
+				int around = MinesAround(row, col, (r, k) =>
+					r >= 0 && r < rows.Length && k >= 0 && k < rows[r].Length && (rows[r][k] == '*' || rows[r][k] == 'F'));
 				mines += mine ? 1 : 0;
 				marks += c == 'F' || c == 'f' ? 1 : 0;
 				Write($"GridR{row}C{col}.dat", $"{{\"row\":{row},\"col\":{col},\"hasMine\":{(mine ? "true" : "false")},"

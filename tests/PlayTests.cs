@@ -47,8 +47,7 @@ public class PlayTests
 		{
 			for (int col = 0; col < 12; col++)
 			{
-				int around = Enumerable.Range(row - 1, 3).Sum(r => Enumerable.Range(col - 1, 3).Count(c => Mine(r, c)));
-				Assert.Equal(Mine(row, col) ? 0 : around, cells[row, col].GetProperty("minesAround").GetInt32());
+				Assert.Equal(Mine(row, col) ? 0 : Game.MinesAround(row, col, Mine), cells[row, col].GetProperty("minesAround").GetInt32());
 			}
 		}
 	}
