@@ -3,9 +3,9 @@ using UnityEngine;
 public class UmengManager : MonoBehaviour
 {
     /// <summary>
-    /// Starts true so the first pause callback reports onPause. Each callback flips it.
+    /// Whether the app is in the background, as the last pause callback said.
     /// </summary>
-    private bool isPause = true;
+    private bool isPause = false;
 
     void Start()
     {
@@ -16,8 +16,9 @@ public class UmengManager : MonoBehaviour
 
     #region system call back
 
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
+        isPause = pauseStatus;
         if (isPause)
         {
             Umeng.Analytics.onPause();
@@ -26,7 +27,6 @@ public class UmengManager : MonoBehaviour
         {
             Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
         }
-        isPause = !isPause;
     }
 
     void OnApplicationQuit()

@@ -105,10 +105,11 @@ public class SceneTests
 	[Fact]
 	public void AppLifeIsReportedToAnalytics()
 	{
-		string output = new Game().Play("pause", "wait 1", "resume", "click dataBtn");
+		// The engine's not-paused callback at start comes before any pause.
+		string output = new Game().Play("resume", "pause", "wait 1", "resume", "click dataBtn");
 		Assert.StartsWith("scene: MenuScene\numeng: PageBegin MenuScene\numeng: onResume  \n", output);
-		Assert.Equal("umeng: onPause\n", Game.After(output, "pause"));
-		Assert.Equal("umeng: onResume YOUR_UMENG_APP_KEY qq\n", Game.After(output, "resume"));
+		Assert.Contains("> resume\numeng: onResume YOUR_UMENG_APP_KEY qq\n> pause\numeng: onPause\n"
+			+ "> wait 1\n> resume\numeng: onResume YOUR_UMENG_APP_KEY qq\n", output);
 		Assert.EndsWith("umeng: Event SelectMenu 数据统计\numeng: Event OptSound 开启\nsound: btnSound\numeng: onKillProcess\numeng: PageEnd MenuScene\n", output);
 	}
 }
