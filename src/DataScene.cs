@@ -44,8 +44,8 @@ public class DataScene : EBehaviour
 
     private void SetTimeTxt()
     {
-        // Builds seconds, then minutes, then hours, two digits each; a higher unit appears only
-        // when nonzero. E.g. 3725 gives 01时02分05秒.
+        // Builds seconds, then minutes, then hours, two digits each (hours may take more); a higher
+        // unit appears only when nonzero. E.g. 3725 gives 01时02分05秒.
         int time = dataUtil.GetGameTime();
         string value = (time % 60).ToString("00") + "秒";
         time /= 60;
@@ -55,7 +55,7 @@ public class DataScene : EBehaviour
             time /= 60;
             if (time != 0)
             {
-                value = (time % 60).ToString("00") + "时" + value;
+                value = time.ToString("00") + "时" + value;
             }
         }
         // Appends to the label's preset text, so this must run once per scene load.
@@ -86,7 +86,7 @@ public class DataScene : EBehaviour
         string[,,] records = RecordUtil.GetInstance().GetRecords();
         float[,] time = new float[3, 99];
 
-		int[] num = new int[3]; //纪录数量
+		int[] num = new int[3] { 99, 99, 99 }; //纪录数量
 		float[] sum = new float[3];
 		for (int line = 0; line < 3; line++)
         {
