@@ -44,6 +44,7 @@ public class Gesture : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IP
 
 	//按下手指，开始计时
 	public void OnPointerDown(PointerEventData pointer) {
+		isHold = false;
 		if (onDown != null) {
 			_lastEvent = "onDown";
 			onDown();
