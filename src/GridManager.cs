@@ -40,7 +40,7 @@ public class GridManager : MonoBehaviour {
 	public Sprite gridWrong;        //判断错误方格图片
 
 	//方格行列关系常量
-	private readonly int[,] gridDirts = new int[,]{
+	private readonly int[,] gridDirections = new int[,]{
 		{-1, 0}, {-1, 1}, {0, 1}, {1, 1},
 		{1, 0}, {1, -1}, {0, -1}, {-1, -1}
 	};
@@ -164,9 +164,9 @@ public class GridManager : MonoBehaviour {
 	private List<Grid> GetGridsAround(int row, int col) {
 		List<Grid> gridsAround = new List<Grid>();
 		// Edge cells get fewer neighbours: a corner yields 3 and an edge cell yields 5.
-		for (int dirt = 0; dirt < 8; dirt++) {
-			int r = row + gridDirts[dirt, 0];
-			int c = col + gridDirts[dirt, 1];
+		for (int direction = 0; direction < 8; direction++) {
+			int r = row + gridDirections[direction, 0];
+			int c = col + gridDirections[direction, 1];
 			if (r < 0 || r >= gridHeight) continue;
 			if (c < 0 || c >= gridWidth) continue;
 			Grid grid = grids[r, c];
@@ -176,11 +176,11 @@ public class GridManager : MonoBehaviour {
 	}
 
 	//只在第一次翻转的时候布雷
-	public void LayMines(int rowBaned, int colBanned) {
+	public void LayMines(int rowBanned, int colBanned) {
 		for (int num = 0; num < gridMines; num++) {
 			int row = Random.Range(0, gridHeight), col = Random.Range(0, gridWidth);
 			//判断格子是否已设置为地雷
-			while (grids[row, col].hasMine || (row == rowBaned && col == colBanned)) {
+			while (grids[row, col].hasMine || (row == rowBanned && col == colBanned)) {
 				col = (col + 1) % gridWidth;
 				if (col == 0) row = (row + 1) % gridHeight;
 			}
