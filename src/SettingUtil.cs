@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class SettingUtil
@@ -143,7 +142,7 @@ public class SettingUtil
 
     public void SetWidthCustom(int value)
     {
-        Umeng.Analytics.Event("CustomWidth", (Dictionary<string, string>)null, value);
+        Umeng.Analytics.Event("CustomWidth", null, value);
         widthCustom = value;
         PlayerPrefs.SetInt(WIDTH, widthCustom);
     }
@@ -155,7 +154,7 @@ public class SettingUtil
 
     public void SetHeightCustom(int value)
     {
-        Umeng.Analytics.Event("CustomHeight", (Dictionary<string, string>)null, value);
+        Umeng.Analytics.Event("CustomHeight", null, value);
         heightCustom = value;
         PlayerPrefs.SetInt(HEIGHT, heightCustom);
     }
@@ -170,7 +169,7 @@ public class SettingUtil
         // Percent of cells holding mines, using the current custom width and height, so those are
         // set first. Example: 200 mines on 30 by 30 gives 100*200/30/30 = 22.2, sent as 22.
         int mineCountRate = (int)(100f * value / widthCustom / heightCustom);
-        Umeng.Analytics.Event("CustomMine", (Dictionary<string, string>)null, mineCountRate);
+        Umeng.Analytics.Event("CustomMine", null, mineCountRate);
         minesCustom = value;
         PlayerPrefs.SetInt(MINES, minesCustom);
     }
