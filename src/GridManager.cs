@@ -169,8 +169,7 @@ public class GridManager : MonoBehaviour {
 			int c = col + gridDirections[direction, 1];
 			if (r < 0 || r >= gridHeight) continue;
 			if (c < 0 || c >= gridWidth) continue;
-			Grid grid = grids[r, c];
-			gridsAround.Add(grid);
+			gridsAround.Add(grids[r, c]);
 		}
 		return gridsAround;
 	}

@@ -84,8 +84,7 @@ public class RecordUtil {
 		int rank = Add(seconds, date, settingUtil.GetLevelSelected());
 		//i9000Android 4.0 防止不显示Toast，使用非UI主线程的方式显示Toast
 		if (rank != -1) {
-			AndroidUtil androidUtil = AndroidUtil.GetInstance();
-			androidUtil.Call("showToast2", "恭喜~新的 第" + rank + "名 诞生了！");
+			AndroidUtil.GetInstance().Call("showToast2", "恭喜~新的 第" + rank + "名 诞生了！");
 		}
 	}
 
