@@ -64,8 +64,7 @@ public class DataScene : EBehaviour
 
     private void SetCountTxt(Text text, int[] count)
     {
-        string temp = "{0:D3} - {1:D3} - {2:D3}";
-        text.text += string.Format(temp, count[0], count[1], count[2]);
+        text.text += string.Format("{0:D3} - {1:D3} - {2:D3}", count[0], count[1], count[2]);
     }
 
 	private void SetPertTxt(Text text, int[] count, int[] sum)
@@ -77,8 +76,7 @@ public class DataScene : EBehaviour
 			// exception.
 			percent[i] = (float)count[i] / sum[i];
 		}
-		string temp = "{0:00.0%} - {1:00.0%} - {2:00.0%}";
-		text.text += string.Format(temp, percent[0], percent[1], percent[2]);
+		text.text += string.Format("{0:00.0%} - {1:00.0%} - {2:00.0%}", percent[0], percent[1], percent[2]);
 	}
 
 	private void SetRankTxt()
@@ -131,9 +129,9 @@ public class DataScene : EBehaviour
 			}
 		}
         
-        string temp = "{0:000.0} - {1:000.0} - {2:000.0}";
-        rangeTxt.text += string.Format(temp, range[0], range[1], range[2]);
-        meanTxt.text += string.Format(temp, mean[0], mean[1], mean[2]);
-        midTxt.text += string.Format(temp, mid[0], mid[1], mid[2]);
+        string format = "{0:000.0} - {1:000.0} - {2:000.0}";
+        rangeTxt.text += string.Format(format, range[0], range[1], range[2]);
+        meanTxt.text += string.Format(format, mean[0], mean[1], mean[2]);
+        midTxt.text += string.Format(format, mid[0], mid[1], mid[2]);
     }
 }

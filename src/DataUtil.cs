@@ -67,8 +67,7 @@ public class DataUtil
         int i = 0;
         // Reads at most three numbers; fewer leave the remaining slots unchanged, and a
         // non-numeric entry makes int.Parse throw.
-        string[] temp = data.Split(' ');
-        foreach (string str in temp)
+        foreach (string str in data.Split(' '))
         {
             array[i] = int.Parse(str);
             if (++i == 3)
@@ -87,14 +86,14 @@ public class DataUtil
 			byte[] bytes = File.ReadAllBytes(path);
 			// Save uses the same encoding, so both must change together.
 			string file = Encoding.Default.GetString(bytes);
-            string[] temp = file.Split('\n');
+            string[] lines = file.Split('\n');
 
             int i = 0;
             // Line order here must match the order written by Save.
-            gameTime = int.Parse(temp[i++]);
-            LoadFromStr(temp[i++], gameCount);
-            LoadFromStr(temp[i++], winCount);
-            LoadFromStr(temp[i++], cmpCount);
+            gameTime = int.Parse(lines[i++]);
+            LoadFromStr(lines[i++], gameCount);
+            LoadFromStr(lines[i++], winCount);
+            LoadFromStr(lines[i++], cmpCount);
 
             //UMENG GAMETIME
             Analytics.Event("GameTime", null, gameTime / 60);
@@ -104,16 +103,16 @@ public class DataUtil
 	private void Save()
 	{
 		//GAME TIME
-		string temp = gameTime.ToString() + '\n';
+		string gt = gameTime.ToString() + '\n';
 
 		//INT[0] 初级数量, INT[1] 中级数量, INT[2] 高级数量
-		string data = "{0}{1}{2}{3}{4}{5}";
-		string gc = string.Format(data, gameCount[0], ' ', gameCount[1], ' ', gameCount[2], '\n');
-		string wc = string.Format(data, winCount[0], ' ', winCount[1], ' ', winCount[2], '\n');
-		string cc = string.Format(data, cmpCount[0], ' ', cmpCount[1], ' ', cmpCount[2], '\n');
+		string format = "{0}{1}{2}{3}{4}{5}";
+		string gc = string.Format(format, gameCount[0], ' ', gameCount[1], ' ', gameCount[2], '\n');
+		string wc = string.Format(format, winCount[0], ' ', winCount[1], ' ', winCount[2], '\n');
+		string cc = string.Format(format, cmpCount[0], ' ', cmpCount[1], ' ', cmpCount[2], '\n');
 
         //SAVE
-        byte[] bytes = Encoding.Default.GetBytes(temp + gc + wc + cc);
+        byte[] bytes = Encoding.Default.GetBytes(gt + gc + wc + cc);
 		File.WriteAllBytes(GetPath(), bytes);
 	}
 

@@ -203,10 +203,9 @@ public class GameScene : EBehaviour
 		DateTime date = DateTime.Now;
 		// Real dates have a nonzero month, so they never equal the empty-slot marker read by
 		// DataScene.
-		string temp = "{0:D2}/{1:D2}/{2:D4}";
-		string time = string.Format(temp, date.Month, date.Day, date.Year);
+		string dateStr = string.Format("{0:D2}/{1:D2}/{2:D4}", date.Month, date.Day, date.Year);
 		// Stores the displayed "000.00" text, which DataScene parses back with float.Parse.
-		recordUtil.AddRecord(timeTxt.text, time);
+		recordUtil.AddRecord(timeTxt.text, dateStr);
 
 		//DATA UTIL
 		dataUtil.UpdateData((int)gameState.timePassed, gridManager.gridCmpl);

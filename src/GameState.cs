@@ -56,8 +56,8 @@ public class GameState
 		{
 			// Each grid writes its own state below; grids must be populated before Load or the
 			// loop over it throws.
-			string temp = JsonUtility.ToJson(this);
-			byte[] bytes = Encoding.Default.GetBytes(temp);
+			string json = JsonUtility.ToJson(this);
+			byte[] bytes = Encoding.Default.GetBytes(json);
 			File.WriteAllBytes(savedPath, bytes);
 
 			foreach (Grid grid in grids)
