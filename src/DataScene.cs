@@ -82,23 +82,23 @@ public class DataScene : EBehaviour
 	private void SetRankTxt()
     {
         string[,,] records = RecordUtil.GetInstance().GetRecords();
-        float[,] time = new float[3, 99];
+        float[,] time = new float[RecordUtil.LEVEL_COUNT, RecordUtil.RANK_COUNT];
 
-		int[] num = new int[3] { 99, 99, 99 }; //纪录数量
-		float[] sum = new float[3];
-		for (int line = 0; line < 3; line++)
+		int[] num = new int[3] { RecordUtil.RANK_COUNT, RecordUtil.RANK_COUNT, RecordUtil.RANK_COUNT }; //纪录数量
+		float[] sum = new float[RecordUtil.LEVEL_COUNT];
+		for (int level = 0; level < RecordUtil.LEVEL_COUNT; level++)
         {
-            for (int row = 0; row < 99; row++)
+            for (int rank = 0; rank < RecordUtil.RANK_COUNT; rank++)
             {
-                // The date "00/00/0000" marks the first empty slot; at most 99 records per level
+                // The default date marks the first empty slot; at most 99 records per level
                 // are read.
-                if (records[line, row, 1] == "00/00/0000")
+                if (records[level, rank, 1] == RecordUtil.DEFAULT_DATE)
                 {
-                    num[line] = row;
+                    num[level] = rank;
                     break;
                 }                
-                time[line, row] = float.Parse(records[line, row, 0]);
-				sum[line] += time[line, row];
+                time[level, rank] = float.Parse(records[level, rank, 0]);
+				sum[level] += time[level, rank];
 			}
 		}
 
@@ -107,25 +107,25 @@ public class DataScene : EBehaviour
 		float[] mean = new float[3] { float.NaN, float.NaN, float.NaN }; //平均数
 		float[] mid = new float[3] { float.NaN, float.NaN, float.NaN }; //中位数
 
-		for (int line = 0; line < 3; line++)
+		for (int level = 0; level < RecordUtil.LEVEL_COUNT; level++)
 		{
-			int n = num[line];
+			int n = num[level];
 			if (n == 0)
 			{
 				continue;
 			}
 			// Takes the first and last entries as the extremes, so records must be stored in
 			// ascending time order.
-			range[line] = time[line, n - 1] - time[line, 0];
-			mean[line] = sum[line] / n;
+			range[level] = time[level, n - 1] - time[level, 0];
+			mean[level] = sum[level] / n;
 			// E.g. n = 5 takes entry 2; n = 4 averages entries 1 and 2.
 			if (n % 2 == 1)
 			{
-				mid[line] = time[line, n / 2];
+				mid[level] = time[level, n / 2];
 			}
 			else
 			{
-				mid[line] = (time[line, n / 2 - 1] + time[line, n / 2]) / 2;
+				mid[level] = (time[level, n / 2 - 1] + time[level, n / 2]) / 2;
 			}
 		}
         
