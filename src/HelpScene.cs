@@ -21,14 +21,14 @@ public class HelpScene : EBehaviour {
 		AddTitle("操作方法");
 		// The flip and mark gestures swap with the click-to-flip setting, so the help text is
 		// built from the same setting.
-		string oneOrHold = settingUtil.GetClick2Flip() ? "单击" : "长按";
-		string body = "『通过"+ oneOrHold +"可以翻转格子。揭开的数字表示以其为中心，周围八个方向的地雷数目。』\n";
-		oneOrHold = settingUtil.GetClick2Flip() ? "长按" : "单击";
-		body += "『通过"+ oneOrHold +"可以标记格子，或者通过两指触控：即先放下一根手指，再通过另一根手指来进行标记。被标记的格子将不能够被翻转。』\n";
+		string clickOrHold = settingUtil.GetClick2Flip() ? "单击" : "长按";
+		string body = "『通过"+ clickOrHold +"可以翻转格子。揭开的数字表示以其为中心，周围八个方向的地雷数目。』\n";
+		clickOrHold = settingUtil.GetClick2Flip() ? "长按" : "单击";
+		body += "『通过"+ clickOrHold +"可以标记格子，或者通过两指触控：即先放下一根手指，再通过另一根手指来进行标记。被标记的格子将不能够被翻转。』\n";
 		// A double click means force flip only when click-to-flip and double-click-force are both
 		// on; otherwise it clears a mark.
-		string aOrDel = settingUtil.GetClick2Flip() && settingUtil.GetDblclick2Force() ? "强行翻转" : "取消标记";
-		body += "『标记格子的方法同样可以用来取消标记。另外还可以通过双击来"+ aOrDel +"。』\n";
+		string forceOrUnmark = settingUtil.GetClick2Flip() && settingUtil.GetDblclick2Force() ? "强行翻转" : "取消标记";
+		body += "『标记格子的方法同样可以用来取消标记。另外还可以通过双击来"+ forceOrUnmark +"。』\n";
 		body += "『通过按住格子并向某个方向进行拖动，可以查看该方向剩余的格子。』";
 		AddBody(body);
 		AddTitle("功能图标");
