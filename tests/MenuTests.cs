@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 1 to 3: start and menu, leaving, Back.
+// Start and menu, leaving, Back.
 public class MenuTests
 {
 	[Fact]

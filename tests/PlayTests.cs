@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.Json;
 using Xunit;
 
-// Jobs 5 to 11 in the game scene, and the rules they rest on.
+// The game scene: play, win, loss, restart, function button, save and continue, ads, and the rules they rest on.
 public class PlayTests
 {
 	private static readonly string[] newGame = { "click startBtn", "wait 0.2", "click goBtn", "wait 0.2" };

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Jobs 4 and 12 to 16: level choice, rankings, statistics, help, settings, analytics and app life.
+// Level choice, rankings, statistics, help, settings, analytics and app life.
 public class SceneTests
 {
 	private static string Shown(string output, params string[] names)
